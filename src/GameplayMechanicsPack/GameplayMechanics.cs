@@ -159,7 +159,7 @@ namespace GameplayMechanicsPack
             {
                 // Gravity and drag return to their initial values only when no movement has begun,
                 // so the jump and slide values are not undone in the middle of a move.
-                if (playerMovementState == PlayerMovementState.Idle)
+                if (playerMovementState == PlayerMovementState.Stop)
                 {
                     InitializePhysicsProperties();
                 }
@@ -232,7 +232,7 @@ namespace GameplayMechanicsPack
 
                 if (capsuleCollider2D)
                 {
-                    if (normalDirection == CapsuleDirection2D.Vertical)
+                    if (normalDirection == NormalDirection.Vertical)
                     {
                         capsuleCollider2D.direction = CapsuleDirection2D.Vertical;
                     }
@@ -614,7 +614,7 @@ namespace GameplayMechanicsPack
 
                 if (capsuleCollider2D)
                 {
-                    if (crouchDirection == CapsuleDirection2D.Vertical)
+                    if (crouchDirection == CrouchDirection.Vertical)
                     {
                         capsuleCollider2D.direction = CapsuleDirection2D.Vertical;
                     }
@@ -741,7 +741,7 @@ namespace GameplayMechanicsPack
 
                 if (capsuleCollider2D)
                 {
-                    if (slideDirection == CapsuleDirection2D.Vertical)
+                    if (slideDirection == SlideDirection.Vertical)
                     {
                         capsuleCollider2D.direction = CapsuleDirection2D.Vertical;
                     }
@@ -886,7 +886,7 @@ namespace GameplayMechanicsPack
 
                 if (capsuleCollider2D)
                 {
-                    if (pushDirection == CapsuleDirection2D.Vertical)
+                    if (pushDirection == PushDirection.Vertical)
                     {
                         capsuleCollider2D.direction = CapsuleDirection2D.Vertical;
                     }
@@ -1219,7 +1219,7 @@ namespace GameplayMechanicsPack
             {
                 return;
             }
-            if (flyType == FlyType.UpAndFreeMovement)
+            if (flyType == FlyType.FreeFly)
             {
                 if (inputManager.FlyInputHold && !playerFlyInAir)
                 {
@@ -1297,7 +1297,7 @@ namespace GameplayMechanicsPack
                         jetpackProccessing = true;
                     }
                     transform.rotation = Quaternion.Euler(0, 0, GetPlayerDirection().x * -jetpackRotationMultiplier);
-                    if (jetpackMovementDirection == JetpackMovementDirection.Up)
+                    if (jetpackMovementDirection == JetpackMovementDirection.Right)
                     {
                         // Set player facing right and don't allow player to turn around.
                         // Because player may turn around / flip while jetpacking directs up.
@@ -1427,7 +1427,7 @@ namespace GameplayMechanicsPack
                 // Dash on ground.
                 if (playerGrounded)
                 {
-                    if (dashType == DashType.Forward)
+                    if (dashType == DashType.Horizontal)
                     {
                         myBody.velocity = new Vector2(GetPlayerDirection().x * dashSpeed, 0);
                     }
