@@ -62,7 +62,7 @@ public class DemoScene
         s.Pickup = Solid("Pickup", new Vector2(3, 0.5f), new Vector2(0.5f, 0.5f), 0);
         s.Pickup.tag = "Pickup";
         s.Pickup.GetComponent<BoxCollider2D>().isTrigger = true;
-        s.Target = Solid("Target", new Vector2(9, 0.5f), new Vector2(1, 1), 0);
+        s.Target = Solid("Target", new Vector2(-8, 0.5f), new Vector2(1, 1), 0);
         s.Target.tag = "Target";
 
         s.PoolObject = new GameObject("Pool");

@@ -94,15 +94,11 @@ namespace GameplayMechanicsPack
                     playerMovementState = PlayerMovementState.Start;
                 }
                 // While pushing or pulling, the hero does not turn, so it keeps facing the
-                // attached object.
-                if (canPushAndPull)
-                {
-                    return;
-                }
+                // attached object; the speed cap below still holds.
                 // Facing is flipped only when input opposes the current facing. Turning left is
                 // also blocked while a wall jump is armed or flipping is disabled.
-                if ((inputManager.GetHorizontalInput() > 0 && !isFacingRight) ||
-                    (inputManager.GetHorizontalInput() < 0 && isFacingRight && !canWallJump && !disableCharacterFlipping))
+                if (!canPushAndPull && ((inputManager.GetHorizontalInput() > 0 && !isFacingRight) ||
+                    (inputManager.GetHorizontalInput() < 0 && isFacingRight && !canWallJump && !disableCharacterFlipping)))
                 {
                     FlipCharacter();
                 }
