@@ -33,6 +33,9 @@ namespace UnityEngine
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
             Host.Clone(original, null, position, rotation);
 
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Component =>
+            Host.objects.Where(o => o && (includeInactive || o.activeInHierarchy)).SelectMany(o => o.GetComponents<T>()).ToArray();
+
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj) => Host.destroyQueue.Add(obj);
     }
