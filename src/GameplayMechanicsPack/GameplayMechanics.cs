@@ -1296,11 +1296,11 @@ namespace GameplayMechanicsPack
                     if (jetpackMovementDirection == JetpackMovementDirection.Right)
                     {
                         // Set player facing right and don't allow player to turn around.
-                        // Because player may turn around / flip while jetpacking directs up.
+                        // Because player may turn around / flip while jetpacking.
                         // and may cause jetpack rotation issues.
                         if (!isFacingRight)
                         {
-                            // Jetpacking up forces the hero to face right by flipping the scale
+                            // Jetpacking Right forces the hero to face right by flipping the scale
                             // directly, so the tilt sign from GetPlayerDirection stays fixed.
                             isFacingRight = true;
                             transform.localScale = new Vector3(transform.localScale.x * -1, transform.localScale.y, 1);

@@ -77,11 +77,8 @@ namespace UnityEngine.InputSystem
 
         public InputAction(string name = null, string binding = null)
         {
-            this.name = name;
             control = InputSystem.Control(binding);
         }
-
-        public string name { get; }
 
         public event Action<CallbackContext> performed;
         public event Action<CallbackContext> canceled;
