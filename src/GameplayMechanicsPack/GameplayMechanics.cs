@@ -292,12 +292,11 @@ namespace GameplayMechanicsPack
             if (playerGrounded)
             {
                 popedOfWall = false;
-                hasPressedJumpInput = false;
                 if (!hasPressedJumpInput)
                 {
-                    // While grounded the coyote timer is held at its maximum. It only starts
-                    // draining in the air, so a jump is still accepted for maxCoyoteTimer seconds
-                    // after walking off a ledge.
+                    // While grounded, until a jump press is spent in the air, the coyote timer is
+                    // held at its maximum. It only starts draining in the air, so a jump is still
+                    // accepted for maxCoyoteTimer seconds after walking off a ledge.
                     coyoteTimer = maxCoyoteTimer;
                 }
                 storeJumpCounter = jumpCounter;
