@@ -156,13 +156,8 @@ public class ScriptTests
         Host.Step(10);
         Assert.Equal(1, moving.transform.position.x, 3);
         Quaternion turned = Quaternion.Euler(0, 0, -30), rotation = fan.transform.rotation;
-        Assert.Equal((turned.z, turned.w), (rotation.z, rotation.w), new ToleranceComparer());
-    }
-
-    private class ToleranceComparer : System.Collections.Generic.IEqualityComparer<(float, float)>
-    {
-        public bool Equals((float, float) a, (float, float) b) => Mathf.Abs(a.Item1 - b.Item1) < 1e-4f && Mathf.Abs(a.Item2 - b.Item2) < 1e-4f;
-        public int GetHashCode((float, float) a) => 0;
+        Assert.Equal(turned.z, rotation.z, 4);
+        Assert.Equal(turned.w, rotation.w, 4);
     }
 
     [Fact]

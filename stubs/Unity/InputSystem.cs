@@ -14,10 +14,12 @@ namespace UnityEngine.InputSystem
         internal Vector2 previous;
 
         internal virtual object Value => current;
-        internal virtual bool Pressed => current != Vector2.zero;
-        internal bool WasPressed => Pressed && !WasPressedBefore;
-        internal bool WasReleased => !Pressed && WasPressedBefore;
-        internal virtual bool WasPressedBefore => previous != Vector2.zero;
+        internal bool Pressed => IsOn(current);
+        internal bool WasPressed => Pressed && !IsOn(previous);
+        internal bool WasReleased => !Pressed && IsOn(previous);
+
+        /// <summary>Whether a value of this control counts as pressed.</summary>
+        internal virtual bool IsOn(Vector2 value) => value != Vector2.zero;
     }
 
     /// <summary>The stand-in devices: a host sets controls by path; each frame starts by reading them.</summary>
@@ -121,8 +123,7 @@ namespace UnityEngine.InputSystem.Controls
     public class ButtonControl : InputControl
     {
         internal override object Value => current.x;
-        internal override bool Pressed => current.x > 0.5f;
-        internal override bool WasPressedBefore => previous.x > 0.5f;
+        internal override bool IsOn(Vector2 value) => value.x > 0.5f;
 
         public bool wasPressedThisFrame => WasPressed;
     }

@@ -261,7 +261,7 @@ namespace UnityEngine
                     }
                 }
             }
-            SendTriggers(Colliders());
+            SendTriggers(colliders);
         }
 
         private static void SendTriggers(List<Collider2D> colliders)
