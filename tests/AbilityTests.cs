@@ -46,6 +46,11 @@ public class AbilityTests
             s.Play("dash", 1);
             Assert.NotEqual(20, s.Body.velocity.x);
         }
+
+        s = Settled(m => (m.DashEffectItem.amount, m.DashEffectItem.expandable) = (2, false));
+        s.Play("dash", 1);
+        s.Play("idle", 20);
+        Assert.Equal(2, Active(s, "DashEffect").Count);
     }
 
     [Fact]
@@ -88,6 +93,22 @@ public class AbilityTests
         Assert.False(first.activeSelf);
         Assert.False(scene.Target);
         Assert.Contains(Active(scene, "Explosion"), e => e.transform.position.x < -7);
+
+        scene = Settled(m =>
+        {
+            (m.projectileItem.amount, m.projectileItem.expandable) = (1, false);
+            (m.projectileExpolsionEffectItem.amount, m.projectileExpolsionEffectItem.expandable) = (1, false);
+        });
+        scene.Play("fire", 1);
+        scene.Play("idle", 12);
+        scene.Play("fire", 1);
+        scene.Play("idle", 12);
+        Assert.Single(Active(scene, "Projectile"));
+        scene.Play("idle", 50);
+        scene.Play("fire", 1);
+        scene.Play("idle", 70);
+        Assert.Empty(Active(scene, "Projectile"));
+        Assert.Single(Active(scene, "Explosion"));
 
         scene = Settled();
         scene.Play("fly", 30);

@@ -1352,6 +1352,10 @@ namespace GameplayMechanicsPack
             // The pool is keyed by the item's name, so DashEffectItem must be registered in Pool
             // under that name.
             dashEffectRef = Pool.instance.Get(DashEffectItem.name);
+            if (!dashEffectRef)
+            {
+                return;
+            }
             dashEffectRef.transform.position = transform.position;
             lastImageXPos = transform.position.x;
             lastImageYPos = transform.position.y;
@@ -1533,13 +1537,18 @@ namespace GameplayMechanicsPack
                     // 2, 3, 4 alternate up, down, up, down.
                     heightMarginSign = 1;
                 }
-                // numberOfProjectiles alone sets the count. Zero fires nothing but still resets
-                // the cooldown and plays the fire trigger.
+                // numberOfProjectiles sets the count; the loop stops early when the pool has no free
+                // projectile. Zero fires nothing but still resets the cooldown and plays the fire
+                // trigger.
                 for (int i = 0; i < numberOfProjectiles; i++)
                 {
                     if (projectileType == ProjectileType.Double || projectileType == ProjectileType.Triple)
                     {
                         GameObject projectile = Pool.instance.Get(projectileItem.name);
+                        if (!projectile)
+                        {
+                            break;
+                        }
                         // The x offset is multiplied by the facing sign so that the extra shots
                         // stack ahead of the hero whichever way it faces.
                         projectile.transform.SetPositionAndRotation(projectilePos + new Vector3(i * horizontalPadding * GetPlayerDirection().x, 0, 0), projectileRot);
@@ -1550,6 +1559,10 @@ namespace GameplayMechanicsPack
                         if (i == 0)
                         {
                             GameObject projectile = Pool.instance.Get(projectileItem.name);
+                            if (!projectile)
+                            {
+                                break;
+                            }
                             projectile.transform.SetPositionAndRotation(projectilePos, projectileRot);
                             projectile.GetComponent<ProjectileBase>().Launch(projectileDirection);
                         }
@@ -1563,6 +1576,10 @@ namespace GameplayMechanicsPack
                                 verticalPadding = maxVerticalPadding * 2;
                             }
                             GameObject projectile = Pool.instance.Get(projectileItem.name);
+                            if (!projectile)
+                            {
+                                break;
+                            }
                             projectile.transform.SetPositionAndRotation(projectilePos, projectileRot);
                             heightMarginSign *= -1;
                             // The offset is added to the direction before Launch, so spread shots

@@ -1164,7 +1164,7 @@ namespace GameplayMechanicsPack
 
 
             // Pool items are only queued when a pooler is assigned. The hook and arrow items
-            // registered further down add to pooler.items without this check.
+            // registered further down check for it too.
             if (pooler)
             {
 
@@ -1290,7 +1290,7 @@ namespace GameplayMechanicsPack
 
             if (addHookToRopeEnd)
             {
-                if (hookPrefab)
+                if (hookPrefab && pooler)
                 {
 
                     // This registers the hook pool item that Update later fetches, so the pool
@@ -1306,10 +1306,10 @@ namespace GameplayMechanicsPack
         void ConfigureBashAbility()
         {
 
-            if (!allowBashAbility) return;
+            if (!allowBashAbility || !pooler) return;
 
             // This registers the arrow pool item that Update fetches, with no check on
-            // arrowItem.prefab or on the pooler.
+            // arrowItem.prefab.
             ConstructPoolItem(arrowItem.name, arrowItem.prefab, arrowItem.parent, arrowItem.amount, arrowItem.expandable);
         }
 

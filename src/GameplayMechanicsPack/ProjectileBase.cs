@@ -64,9 +64,12 @@ namespace GameplayMechanicsPack
                 return;
             }
             // Looks the effect up by its prefab's name, used as a tag, so the effect prefab's tag
-            // must equal its name. Get can return null.
+            // must equal its name. Get returns null when no effect is free, and none is shown.
             GameObject effect = Pool.instance.Get(gameplayMechanics.projectileExpolsionEffect.name);
-            effect.transform.position = transform.position;
+            if (effect)
+            {
+                effect.transform.position = transform.position;
+            }
         }
 
         private void OnTriggerEnter2D(Collider2D target)
