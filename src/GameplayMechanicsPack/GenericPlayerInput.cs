@@ -28,12 +28,22 @@ namespace GameplayMechanicsPack
             public InputAction BashAim { get; } = new InputAction("BashAim", "<Keyboard>/b");
             public InputAction BashShoot { get; } = new InputAction("BashShoot", "<Keyboard>/n");
 
+            private InputAction[] Actions => new[] { Movement, JumpPress, JumpHold, Sprint, Crouch, Slide, PushAndPull,
+                WallClimb, Fly, Jetpack, Dash, Fire, GrapplePressed, GrappleHold, BashAim, BashShoot };
+
             public void Enable()
             {
-                foreach (InputAction action in new[] { Movement, JumpPress, JumpHold, Sprint, Crouch, Slide, PushAndPull,
-                    WallClimb, Fly, Jetpack, Dash, Fire, GrapplePressed, GrappleHold, BashAim, BashShoot })
+                foreach (InputAction action in Actions)
                 {
                     action.Enable();
+                }
+            }
+
+            public void Disable()
+            {
+                foreach (InputAction action in Actions)
+                {
+                    action.Disable();
                 }
             }
         }

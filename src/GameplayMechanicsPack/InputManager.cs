@@ -122,6 +122,13 @@ namespace GameplayMechanicsPack
 
         }
 
+        private void OnDestroy()
+        {
+            // The actions were enabled in Awake; turning them off here stops their callbacks
+            // reaching this destroyed manager.
+            genericPlayerInput.Gameplay.Disable();
+        }
+
         private void Dash_canceled(InputAction.CallbackContext obj)
         {
             DashInputHold = false;

@@ -228,6 +228,10 @@ namespace UnityEngine
                         {
                             Send(c, "OnDisable");
                         }
+                        if (c is MonoBehaviour b && b.awoken)
+                        {
+                            Send(c, "OnDestroy");
+                        }
                         c.destroyed = true;
                     }
                     member.destroyed = true;

@@ -53,6 +53,8 @@ namespace UnityEngine.InputSystem
             }
         }
 
+        internal static void Disable(InputAction action) => actions.Remove(action);
+
         internal static void Reset()
         {
             controls.Clear();
@@ -86,6 +88,8 @@ namespace UnityEngine.InputSystem
         public event Action<CallbackContext> canceled;
 
         public void Enable() => InputSystem.Enable(this);
+
+        public void Disable() => InputSystem.Disable(this);
 
         /// <summary>A press or a new non-zero value raises performed; a release or a return to zero raises canceled.</summary>
         internal void Process()
