@@ -79,45 +79,30 @@ namespace GameplayMechanicsPack
 
                 // Each hold flag follows performed/canceled: performed sets it true, canceled
                 // clears it, so it stays true for as long as the binding is held.
-                genericPlayerInput.Gameplay.Sprint.canceled += 
-                    _ => Sprint_canceled(_);
-                genericPlayerInput.Gameplay.Sprint.performed += 
-                    _ => Sprint_performed(_);
+                genericPlayerInput.Gameplay.Sprint.canceled += Sprint_canceled;
+                genericPlayerInput.Gameplay.Sprint.performed += Sprint_performed;
 
-                genericPlayerInput.Gameplay.Crouch.canceled += 
-                    _ => Crouch_canceled(_);
-                genericPlayerInput.Gameplay.Crouch.performed += 
-                    _ => Crouch_performed(_);
+                genericPlayerInput.Gameplay.Crouch.canceled += Crouch_canceled;
+                genericPlayerInput.Gameplay.Crouch.performed += Crouch_performed;
 
-                genericPlayerInput.Gameplay.Slide.canceled += 
-                    _ => Slide_canceled(_);
-                genericPlayerInput.Gameplay.Slide.performed += 
-                    _ => Slide_performed(_);
+                genericPlayerInput.Gameplay.Slide.canceled += Slide_canceled;
+                genericPlayerInput.Gameplay.Slide.performed += Slide_performed;
 
-                genericPlayerInput.Gameplay.PushAndPull.canceled += 
-                    _ => PushAndPull_canceled(_);
-                genericPlayerInput.Gameplay.PushAndPull.performed += 
-                    _ => PushAndPull_performed(_);
+                genericPlayerInput.Gameplay.PushAndPull.canceled += PushAndPull_canceled;
+                genericPlayerInput.Gameplay.PushAndPull.performed += PushAndPull_performed;
 
-                genericPlayerInput.Gameplay.WallClimb.canceled += 
-                    _ => WallClimb_canceled(_);
-                genericPlayerInput.Gameplay.WallClimb.performed += 
-                    _ => WallClimb_performed(_);
+                genericPlayerInput.Gameplay.WallClimb.canceled += WallClimb_canceled;
+                genericPlayerInput.Gameplay.WallClimb.performed += WallClimb_performed;
 
-                genericPlayerInput.Gameplay.Jetpack.canceled += 
-                    _ => Jetpack_canceled(_);
-                genericPlayerInput.Gameplay.Jetpack.performed += 
-                    _ => Jetpack_performed(_);
+                genericPlayerInput.Gameplay.Jetpack.canceled += Jetpack_canceled;
+                genericPlayerInput.Gameplay.Jetpack.performed += Jetpack_performed;
 
-                genericPlayerInput.Gameplay.Dash.canceled += 
-                    _ => Dash_canceled(_);
-                genericPlayerInput.Gameplay.Dash.performed += 
-                    _ => Dash_performed(_);
+                genericPlayerInput.Gameplay.Dash.canceled += Dash_canceled;
+                genericPlayerInput.Gameplay.Dash.performed += Dash_performed;
 
                 // Fire has only a performed handler, so nothing here clears FireInputHold; whoever
                 // consumes it must reset it.
-                genericPlayerInput.Gameplay.Fire.performed += 
-                    _ => Fire_performed(_);
+                genericPlayerInput.Gameplay.Fire.performed += Fire_performed;
             }
 
         }
@@ -141,10 +126,8 @@ namespace GameplayMechanicsPack
             var inputType = obj.control;
             if (inputType is not null)
             {
-                if (inputType is ButtonControl)
+                if (inputType is ButtonControl button)
                 {
-                    var button = inputType as ButtonControl;
-
                     // Only the first frame of a button press starts a dash, so repeated performed
                     // callbacks during one hold do not call DashOnInit again.
                     if (button.wasPressedThisFrame)
@@ -173,10 +156,8 @@ namespace GameplayMechanicsPack
                 // The value read here is discarded; only the control type and press frame decide
                 // the flag.
                 obj.ReadValue<float>();
-                if (inputType is ButtonControl)
+                if (inputType is ButtonControl button)
                 {
-                    var button = inputType as ButtonControl;
-
                     // A non-button control, such as an analog trigger, never sets FireInputHold.
                     if (button.wasPressedThisFrame)
                     {
