@@ -363,13 +363,13 @@ namespace GameplayMechanicsPack
                     // With the bash aim held in the air, gravity scale becomes zero and velocity
                     // is cleared. This freezes the hero in place while aiming, and the early
                     // return skips every jump-gravity rule below.
-                    myBody.gravityScale *= gravityMultiplier * 0;
+                    myBody.gravityScale = 0;
                     myBody.velocity = Vector3.zero;
                     return;
                 }
                 // Air drag is forced to zero every airborne frame. Ground drag comes back only
                 // through InitializePhysicsProperties or TacklePlayerSliding once grounded.
-                myBody.drag = initialLinearDrag * 0;
+                myBody.drag = 0;
                 if (jumpMechanics == JumpMechanics.Normal)
                 {
                     if (jumpType == JumpType.Normal)
@@ -1156,7 +1156,7 @@ namespace GameplayMechanicsPack
 
                 // Climbing zeroes gravity and x speed, and vertical input moves the hero at
                 // wallClimbingSpeed scaled by Ease.
-                myBody.gravityScale = initialGravity * 0;
+                myBody.gravityScale = 0;
                 if (inputManager.GetVerticalInput() > 0.05f)
                 {
                     myBody.velocity = new Vector2(0,
@@ -1169,7 +1169,7 @@ namespace GameplayMechanicsPack
                 }
                 else
                 {
-                    myBody.velocity = new Vector2(0, 0f);
+                    myBody.velocity = Vector2.zero;
                 }
 
                 // Pushing away from the wall restores falling gravity, but the climb input stays
@@ -1241,7 +1241,7 @@ namespace GameplayMechanicsPack
                     currentlyFlying = true;
                     // Free flight zeroes gravity every step. Velocity follows the normalized stick
                     // direction, so diagonals are no faster than straight moves.
-                    myBody.gravityScale *= 0;
+                    myBody.gravityScale = 0;
                     flyDir = ((Vector2.right * inputManager.GetHorizontalInput()) + (Vector2.up * inputManager.GetVerticalInput()));
                     flyDir.Normalize();
                     myBody.velocity = flySpeed * Time.deltaTime * flyDir;
@@ -1257,7 +1257,7 @@ namespace GameplayMechanicsPack
                         }
                         if (Mathf.Abs(GetPlayerDirection().x) > 0)
                         {
-                            transform.rotation = Quaternion.Euler(0, 0, 0);
+                            transform.rotation = Quaternion.identity;
                         }
                         // Firing is only allowed while hovering. Flying sideways tilts the hero
                         // toward its course and blocks fire.
@@ -1322,7 +1322,7 @@ namespace GameplayMechanicsPack
                 }
                 else if (!playerGrounded && jetpackProccessing)
                 {
-                    transform.rotation = Quaternion.Euler(0, 0, 0);
+                    transform.rotation = Quaternion.identity;
                     // After the jetpack is released in the air, gravity switches to the falling
                     // value until landing clears jetpackProccessing.
                     myBody.gravityScale = gravityMultiplierWhileFalling;
@@ -1497,7 +1497,7 @@ namespace GameplayMechanicsPack
             // FIRE FOR ONE DIRECTION.
             FireProjectile(
                 projectileStartTransform.position,
-                GetPlayerDirection() == Vector2.right ? Quaternion.Euler(Vector3.forward * 0) : Quaternion.Euler(Vector3.forward * 180),
+                GetPlayerDirection() == Vector2.right ? Quaternion.identity : Quaternion.Euler(Vector3.forward * 180),
                 GetPlayerDirection() == Vector2.right ? projectileStartTransform.right : -projectileStartTransform.right,
                 true
             );

@@ -1072,7 +1072,7 @@ namespace GameplayMechanicsPack
             movementSpeed = normalMovementSpeed;
             maxMovementSpeed = maxNormalMovementSpeed;
 
-            forceToAdd = new Vector2(0, 0);
+            forceToAdd = Vector2.zero;
             isFacingRight = true;
             // The jump force is built once here from the inspector value, pointing straight up. If
             // normalJumpForce is changed at runtime, this vector does not update.
